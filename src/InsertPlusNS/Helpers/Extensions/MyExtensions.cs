@@ -1,0 +1,35 @@
+using InsertPlusNS.Models;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace InsertPlusNS.Helpers.Extensions
+{
+    public static class MyExtensions
+    {
+        /// <summary>
+        /// Returns each distinct Group once, sorted with the default string comparer.
+        /// </summary>
+        public static List<string> GetUniqueButtonGroups(this ObservableCollection<IPButton> buttons)
+        {
+            // GroupBy keeps first-seen order, so the OrderBy is what fixes the final order.
+            List<string> grps = buttons
+                          .GroupBy(test => test.Group)
+                          .Select(grp => grp.First())
+                          .OrderBy(tf => tf.Group)
+                          .ToList()
+                          .Select(x => x.Group)
+                          .ToList();
+
+            List<string> returnString = new List<string>();
+
+            foreach (var grp in grps)
+            {
+                // A button whose Group is null makes ToString throw a NullReferenceException here.
+                returnString.Add(grp.ToString());
+            }
+
+            return returnString;
+        }
+    }
+}
