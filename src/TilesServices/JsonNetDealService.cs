@@ -6,7 +6,6 @@ using CodeProject.SystemHotkey;
 using InsertPlusContracts.BusinessObjects;
 using InsertPlusNS.Models;
 using Newtonsoft.Json;
-using TilesAppContracts.Contracts;
 using TilesAppContracts.Models;
 
 

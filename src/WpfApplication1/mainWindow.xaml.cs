@@ -9,7 +9,6 @@ using InsertPlusNS.Helpers;
 using InsertPlusNS.Models;
 using System.Collections.ObjectModel;
 using PeanutButter.Toast;
-using InsertPlusContracts.ServiceModel.Types;
 using Microsoft.ApplicationInsights;
 using Microsoft.ApplicationInsights.DataContracts;
 

@@ -1,0 +1,9 @@
+namespace InsertPlusContracts.BusinessObjects
+{
+    public enum UserRegistrationStatus
+    {
+        NotRequested,
+        RequestCreated,
+        Approved
+    }
+}
