@@ -25,7 +25,8 @@ namespace WpfApplication1
 
         private static void aboutInsertPlus(object sender, System.EventArgs e)
         {
-            
+            var app = (App)System.Windows.Application.Current;
+            MessageBox.Show(string.Format("TilesApp V:{0}", app.buildNum), "About TilesApp");
         }
     }
 }
