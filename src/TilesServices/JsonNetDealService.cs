@@ -14,7 +14,7 @@ namespace TilesServices
     public class JsonNetDealService : ITilesService
     {
         private readonly HttpClient _client;
-        private static string baseUrl = @"https://www.service.example";
+        private static string baseUrl = Environment.GetEnvironmentVariable("TILES_API_URL") ?? @"https://www.service.example";
         /// <summary>
         /// baseUrl must stay declared above these lines, because static initializers run in text
         /// order.
