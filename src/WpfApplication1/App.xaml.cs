@@ -63,9 +63,7 @@ namespace WpfApplication1
             hotkeyLoad = new SystemHotkey(components);
             this.hotkeyLoad.Shortcut = Shortcut.Ins;
             this.hotkeyLoad.Pressed += this.hotkeyLoad_Pressed;
-            // The relative path resolves against the current working directory, not the
-            // executable's folder.
-            using (ResXResourceSet resx = new ResXResourceSet(@".\InsertPlusResources.resx"))
+            using (ResXResourceSet resx = new ResXResourceSet(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InsertPlusResources.resx")))
             {
                 // The second argument makes the key lookup case-insensitive.
                 Icon icon = (System.Drawing.Icon)resx.GetObject("favicon",true);

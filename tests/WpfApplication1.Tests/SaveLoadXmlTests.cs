@@ -11,15 +11,20 @@ using Xunit;
 namespace WpfApplication1.Tests
 {
     /// <summary>
-    /// The stores write relative file names, so each test runs in a new working folder.
+    /// The stores keep their files beside the program; each test starts with none there and runs
+    /// in another working folder, as a program started from a shortcut does.
     /// </summary>
     public class SaveLoadXmlTests : IDisposable
     {
         private readonly string previousFolder = Environment.CurrentDirectory;
         private readonly string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string tileFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "b.meta.set.xml");
+        private readonly string userFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "u.meta.set.xml");
 
         public SaveLoadXmlTests()
         {
+            File.Delete(tileFile);
+            File.Delete(userFile);
             Directory.CreateDirectory(folder);
             Environment.CurrentDirectory = folder;
         }
@@ -28,6 +33,8 @@ namespace WpfApplication1.Tests
         {
             Environment.CurrentDirectory = previousFolder;
             Directory.Delete(folder, true);
+            File.Delete(tileFile);
+            File.Delete(userFile);
         }
 
         [Fact]
@@ -35,7 +42,8 @@ namespace WpfApplication1.Tests
         {
             var buttons = SaveLoadXml.GetButtons();
 
-            Assert.True(File.Exists("b.meta.set.xml"));
+            Assert.True(File.Exists(tileFile));
+            Assert.Empty(Directory.GetFiles(folder));
             Assert.Equal(new[] { "Amazon", "Google", "Bing", "Facebook" }, buttons.Select(b => b.Text));
             Assert.Equal("Google", buttons.Single(b => b.DefaultButton).Text);
 
@@ -54,7 +62,8 @@ namespace WpfApplication1.Tests
         public void FirstUserIsNotRequestedAndSavedTokenReadsBack()
         {
             Assert.Equal(UserRegistrationStatus.NotRequested, SaveLoadXml.GetUser().RegistrationStatus);
-            Assert.True(File.Exists("u.meta.set.xml"));
+            Assert.True(File.Exists(userFile));
+            Assert.Empty(Directory.GetFiles(folder));
 
             SaveLoadXml.SaveUser(new UserToken { Email = "ann@example.com", ClientId = "c-1", RegistrationStatus = UserRegistrationStatus.RequestCreated });
 

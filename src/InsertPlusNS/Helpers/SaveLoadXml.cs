@@ -11,11 +11,10 @@ namespace InsertPlusNS.Helpers
     public static class SaveLoadXml
     {
         /// <summary>
-        /// Relative file names resolve against the process working directory, not the executable's
-        /// folder.
+        /// Both files live in the executable's folder, whatever the process working directory.
         /// </summary>
-        const string tilefile = "b.meta.set.xml";
-        const string userfile = "u.meta.set.xml";
+        static readonly string tilefile = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "b.meta.set.xml");
+        static readonly string userfile = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "u.meta.set.xml");
         public static void SaveButtons(ObservableCollection<IPButton> buttons)
         {
             string str1 = InsertPlusSerializer.SerializeSingleObject(buttons);
