@@ -24,6 +24,8 @@ namespace WpfApplication1
         private App currentApp;
 
         private ObservableCollection<InsertPlusNS.Models.IPButton> butfilt;
+        // Kept open for the life of the process, so the name stays held while this instance runs.
+        private static System.Threading.Mutex mutex = new System.Threading.Mutex(false, "SingleInstance - QuickTic");
         public Rect windowBounds;
 
 
@@ -35,14 +37,11 @@ namespace WpfApplication1
             currentApp = Application.Current as App;
 
             // prevent multiple instances
-            using (System.Threading.Mutex mutex = new System.Threading.Mutex(false, "SingleInstance - QuickTic"))
+            // WaitOne(0) does not wait; false means another holder already owns the named
+            // mutex.
+            if (mutex.WaitOne(0, false) == false)
             {
-                // WaitOne(0) does not wait; false means another holder already owns the named
-                // mutex.
-                if (mutex.WaitOne(0, false) == false)
-                {
-                    System.Windows.Forms.Application.Exit();
-                }
+                Application.Current.Shutdown();
             }
 
 
