@@ -6,7 +6,8 @@ using System.Threading.Tasks;
 namespace TilesServices
 {
     /// <summary>
-    /// All calls are async; failures are reported through the returned task.
+    /// All calls are async; failures are reported through the returned task, except that
+    /// TilesCatalog then returns no tiles.
     /// </summary>
     public interface ITilesService
     {

@@ -117,6 +117,8 @@ namespace TilesServices
             }
             catch (Exception ex)
             {
+                // A failed request gives an empty catalog.
+                return new System.Collections.Generic.List<IPButton>();
             }
 
             return JsonConvert.DeserializeObject<System.Collections.Generic.IEnumerable<IPButton>>(jsonString);

@@ -74,7 +74,7 @@ namespace WpfApplication1.Tests
 
             var wrong = await client.Activate("ann@acme.example", clientId, "wrong");
             Assert.NotEqual(HttpStatusCode.Created, wrong.StatusCode);
-            await Assert.ThrowsAnyAsync<Exception>(() => client.TilesCatalog("ann@acme.example", clientId));
+            Assert.Empty(await client.TilesCatalog("ann@acme.example", clientId));
 
             var right = await client.Activate("ann@acme.example", clientId, MailedPin("ann@acme.example"));
             Assert.Equal(HttpStatusCode.Created, right.StatusCode);
