@@ -58,8 +58,8 @@ namespace InsertPlusNS.UserControls
                     stackCatalog.Visibility = Visibility.Visible;
                     stackLoggedIn.Visibility = Visibility.Visible;
                    
-                    // Each redraw in the Approved state loads the catalog again and appends new
-                    // group controls to stackCatalog without clearing old ones.
+                    // Each redraw in the Approved state loads the catalog again, in place of the
+                    // group controls shown before.
                     bool success = await LoadCatalog();
                     break;
             }
@@ -116,6 +116,7 @@ namespace InsertPlusNS.UserControls
             progCatalog.Visibility = Visibility.Visible;
             var tiles = await currentApp.ServiceClient.TilesCatalog(currentApp.Token.Email, currentApp.Token.ClientId);
             ObservableCollection<IPButton> obs = new ObservableCollection<IPButton>(tiles);
+            stackCatalog.Children.Clear();
 
             foreach (var buttonGrp in obs.GetUniqueButtonGroups())
             {
