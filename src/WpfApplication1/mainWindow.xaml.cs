@@ -343,7 +343,7 @@ namespace WpfApplication1
         {
             lstButtonsEdit.ItemsSource = buttons.OrderBy(i => i.ButtonOrder);
 
-            wid.Header = string.Format("{0} Tiles", grp.ToString());
+            wid.Header = string.Format("{0} Tiles", grp);
             ToggleButtonListFlyout();
         }
 

@@ -25,8 +25,8 @@ namespace InsertPlusNS.Helpers.Extensions
 
             foreach (var grp in grps)
             {
-                // A button whose Group is null makes ToString throw a NullReferenceException here.
-                returnString.Add(grp.ToString());
+                // A button with no Group gives a null entry.
+                returnString.Add(grp);
             }
 
             return returnString;
