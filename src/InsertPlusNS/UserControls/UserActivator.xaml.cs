@@ -67,10 +67,18 @@ namespace InsertPlusNS.UserControls
         private async void cmdSubmitEmail_Click(object sender, RoutedEventArgs e)
         {
             progStatSend.Visibility = Visibility.Visible;
-            var results = await currentApp.ServiceClient.SignUp(txtEmail.Text.Trim());
+            System.Net.Http.HttpResponseMessage results = null;
+            try
+            {
+                results = await currentApp.ServiceClient.SignUp(txtEmail.Text.Trim());
+            }
+            catch (Exception)
+            {
+                // SignUp throws on any status but 201 Created; results stays null.
+            }
             // Only 201 Created counts as signed up; any other status leaves the token unchanged
             // and just redraws.
-            if (results.StatusCode == HttpStatusCode.Created)
+            if (results != null && results.StatusCode == HttpStatusCode.Created)
             {
                 System.Collections.Generic.IEnumerable<string> CID;
                 // The client id arrives in a "cid" response header; if absent the previous
