@@ -193,7 +193,8 @@ namespace WpfApplication1
         {
 
 
-            if (butfilt.Count == 1)
+            // An "@" filter result counts only while the text still starts with "@".
+            if (butfilt.Count == 1 && txtInput.Text.StartsWith("@"))
             {
                 // For "@wiki cats", spaceIndex is 5 and the term becomes "cats". For "@wiki" with
                 // no space the term is empty.
@@ -205,10 +206,12 @@ namespace WpfApplication1
             {
 
 
-                // Throws if no button has DefaultButton set, because First is used here and not
-                // FirstOrDefault.
-                var loadDefault = currentApp.Buttons.First(i => i.DefaultButton == true);
-                OpenBrowser(txtInput.Text, loadDefault);
+                // With no tile marked as default, Enter launches nothing.
+                var loadDefault = currentApp.Buttons.FirstOrDefault(i => i.DefaultButton == true);
+                if (loadDefault != null)
+                {
+                    OpenBrowser(txtInput.Text, loadDefault);
+                }
             }
         }
 
