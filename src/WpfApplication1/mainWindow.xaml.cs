@@ -252,9 +252,8 @@ namespace WpfApplication1
         private void EditTile_DeleteIPButton(IPButton but)
         {
 
-            // Removes every tile with the same Text, not only this instance, so duplicate names
-            // are all deleted.
-            var buts = currentApp.Buttons.Where(val => val.Text != but.Text).ToList();
+            // Removes only the tile with this Id, so another tile with the same name stays.
+            var buts = currentApp.Buttons.Where(val => val.Id != but.Id).ToList();
             currentApp.Buttons = new ObservableCollection<IPButton>(buts);
             currentApp.SaveButtons();
             BindButtons();
