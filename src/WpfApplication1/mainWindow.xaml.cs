@@ -237,7 +237,11 @@ namespace WpfApplication1
 
             }
             else
+            {
                 first.Text = selected.Route;
+                mid.Text = string.Empty;
+                last.Text = string.Empty;
+            }
 
             txtTip.Text = selected.ToolTip;
 
@@ -274,8 +278,7 @@ namespace WpfApplication1
 
 
 
-            // Same split as ListBoxItem_MouseEnter. first and last are not reset in the else
-            // branch, so they keep the previous tile's text.
+            // Same split as ListBoxItem_MouseEnter; without a placeholder mid and last are emptied.
             if (but.Route.IndexOf("{0}") > 0)
             {
 
@@ -286,7 +289,11 @@ namespace WpfApplication1
                 last.Text = but.Route.Substring(but.Route.IndexOf("{0}") + 3);
             }
             else
+            {
                 first.Text = but.Route;
+                mid.Text = string.Empty;
+                last.Text = string.Empty;
+            }
 
             if (but.DefaultButton)
             {
