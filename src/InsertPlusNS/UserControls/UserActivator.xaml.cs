@@ -98,9 +98,17 @@ namespace InsertPlusNS.UserControls
         private async void cmdSubmitActivate_Click(object sender, RoutedEventArgs e)
         {
             progStatAct.Visibility = Visibility.Visible;
-            var results = await currentApp.ServiceClient.Activate(currentApp.Token.Email, currentApp.Token.ClientId, txtActivationPin.Text);
-            // Only 201 Created approves; every other status is reported as a bad pin.
-            if (results.StatusCode == HttpStatusCode.Created)
+            System.Net.Http.HttpResponseMessage results = null;
+            try
+            {
+                results = await currentApp.ServiceClient.Activate(currentApp.Token.Email, currentApp.Token.ClientId, txtActivationPin.Text);
+            }
+            catch (Exception)
+            {
+                // An unreachable server leaves results null.
+            }
+            // Only 201 Created approves; every other status, or no answer, is reported as a bad pin.
+            if (results != null && results.StatusCode == HttpStatusCode.Created)
             {
                 currentApp.Token.RegistrationStatus = UserRegistrationStatus.Approved;
                 System.Collections.Generic.IEnumerable<string> CompanyName;
