@@ -21,11 +21,11 @@ namespace InsertPlusNS.Helpers
                 // Every '#' is removed, not only a leading one.
                 string hexColor = hexaColor.Replace("#", string.Empty);
 
-                byte a = (byte)(Convert.ToUInt32(hexColor.Substring(0, 2), 16));
-                byte b = (byte)(Convert.ToUInt32(hexColor.Substring(2, 2), 16));
-                byte c = (byte)(Convert.ToUInt32(hexColor.Substring(4, 2), 16));
+                byte r = (byte)(Convert.ToUInt32(hexColor.Substring(0, 2), 16));
+                byte g = (byte)(Convert.ToUInt32(hexColor.Substring(2, 2), 16));
+                byte b = (byte)(Convert.ToUInt32(hexColor.Substring(4, 2), 16));
 
-                return new SolidColorBrush(Color.FromArgb(255, a, b, c));
+                return new SolidColorBrush(Color.FromArgb(255, r, g, b));
             }
             catch (ArgumentOutOfRangeException ex)
             {
@@ -47,18 +47,18 @@ namespace InsertPlusNS.Helpers
         {
             char[] nibbleHex = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9', 'A', 'B', 'C', 'D', 'E', 'F' };
 
-            byte[] array = new byte[] { color.R, color.G, color.B };
-            char[] array2 = new char[array.Length * 2];
-            for (int i = 0; i < array.Length; i++)
+            byte[] rgb = new byte[] { color.R, color.G, color.B };
+            char[] hexDigits = new char[rgb.Length * 2];
+            for (int i = 0; i < rgb.Length; i++)
             {
-                int num2 = array[i];
+                int value = rgb[i];
                 // The high four bits give the first digit: 144 >> 4 = 9 and 144 & 15 = 0, giving
                 // "90".
-                array2[i * 2] = nibbleHex[num2 >> 4];
-                array2[(i * 2) + 1] = nibbleHex[num2 & 15];
+                hexDigits[i * 2] = nibbleHex[value >> 4];
+                hexDigits[(i * 2) + 1] = nibbleHex[value & 15];
             }
 
-            return string.Format("#{0}", new string(array2));
+            return string.Format("#{0}", new string(hexDigits));
         }
     }
 }
