@@ -137,8 +137,6 @@ namespace InsertPlusNS.Helpers
                 XmlSerializer s = new XmlSerializer(typeof(T));
 
                 ms = new MemoryStream(StringToUTF8ByteArray(xmlizedString));
-                // The text writer w is never used; reading goes only through the XmlReader below.
-                XmlTextWriter w = new XmlTextWriter(ms, Encoding.UTF8);
 
                 // The cast throws InvalidCastException if the XML root maps to a type not
                 // assignable to T.
@@ -166,7 +164,6 @@ namespace InsertPlusNS.Helpers
                 ms = new MemoryStream(StringToUTF8ByteArray(xmlizedString));
 
                 XmlSerializer s = new XmlSerializer(theType);
-                XmlTextWriter w = new XmlTextWriter(ms, Encoding.UTF8);
 
                 return (s.Deserialize(XmlReader.Create(ms, CreateSafeReaderSettings())));
             }
