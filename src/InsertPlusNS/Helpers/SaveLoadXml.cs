@@ -17,9 +17,8 @@ namespace InsertPlusNS.Helpers
         static readonly string userfile = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "u.meta.set.xml");
         public static void SaveButtons(ObservableCollection<IPButton> buttons)
         {
-            string str1 = InsertPlusSerializer.SerializeSingleObject(buttons);
             // Overwrites the whole file with the full list on every save.
-            File.WriteAllText(tilefile, str1);
+            File.WriteAllText(tilefile, InsertPlusSerializer.SerializeSingleObject(buttons));
         }
         public static ObservableCollection<IPButton> GetButtons()
         {
@@ -38,8 +37,7 @@ namespace InsertPlusNS.Helpers
         }
         public static void SaveUser(UserToken u)
         {
-            string userTokenInfo = InsertPlusSerializer.SerializeSingleObject(u);
-            File.WriteAllText(userfile, userTokenInfo);
+            File.WriteAllText(userfile, InsertPlusSerializer.SerializeSingleObject(u));
         }
         public static UserToken GetUser()
         {
