@@ -60,7 +60,7 @@ namespace InsertPlusNS.UserControls
                    
                     // Each redraw in the Approved state loads the catalog again, in place of the
                     // group controls shown before.
-                    bool success = await LoadCatalog();
+                    await LoadCatalog();
                     break;
             }
         }
@@ -137,10 +137,9 @@ namespace InsertPlusNS.UserControls
             foreach (var buttonGrp in obs.GetUniqueButtonGroups())
             {
                 CatalogCollection col = new CatalogCollection();
-                // Both branches give buttonGrp, so the name always equals the group key.
-                col.ButtonGroupName = buttonGrp == "Your" ? "Your" : buttonGrp;
-                col.OnButtonHover += CollServer_OnButtonHover;
-                col.OnTileClick += C_OnTileClick;
+                col.ButtonGroupName = buttonGrp;
+                col.OnButtonHover += col_OnButtonHover;
+                col.OnTileClick += col_OnTileClick;
                 // Each collection filters the full catalog down to its own group.
                 col.LoadButtons(obs);
                 stackCatalog.Children.Add(col);
@@ -149,7 +148,7 @@ namespace InsertPlusNS.UserControls
             return true;
         }
 
-        private void C_OnTileClick(IPButton but)
+        private void col_OnTileClick(IPButton but)
         {
             // Clicking a catalog tile adds it to the user's saved tiles, then tells the host to
             // refresh.
@@ -157,7 +156,7 @@ namespace InsertPlusNS.UserControls
             OnTilesRefresh();
         }
 
-        private void CollServer_OnButtonHover(IPButton but)
+        private void col_OnButtonHover(IPButton but)
         {
         }
 
