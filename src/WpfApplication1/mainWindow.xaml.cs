@@ -461,7 +461,7 @@ namespace WpfApplication1
 
         private void cmdUser_Click(object sender, RoutedEventArgs e)
         {
-            var tr = new InsertPlusNS.UserControls.CatalogPage
+            var catalogPage = new InsertPlusNS.UserControls.CatalogPage
             {
                 Owner = this,
                 WindowStartupLocation = WindowStartupLocation.CenterOwner,
@@ -472,14 +472,14 @@ namespace WpfApplication1
                 TitleForeground = currentApp.GetBrushFromHex("#FF000000"),
             };
 
-            tr.OnTilesRefresh += W_OnTilesRefresh;
+            catalogPage.OnTilesRefresh += catalogPage_OnTilesRefresh;
 
             // ShowDialog blocks until the catalog closes. Any refreshes raised before then rebind
             // the tiles.
-            tr.ShowDialog();
+            catalogPage.ShowDialog();
 
         }
-        private void W_OnTilesRefresh()
+        private void catalogPage_OnTilesRefresh()
         {
             BindButtons();
         }

@@ -58,11 +58,11 @@ namespace InsertPlusNS.UserControls
 
             // Tiles already added from the catalog. DedupButtons checks them against this group's
             // tiles.
-            var cbo = new ObservableCollection<IPButton>(currentApp.Buttons.Where(but => but.FromCatalog == true));
+            var catalogButtons = new ObservableCollection<IPButton>(currentApp.Buttons.Where(but => but.FromCatalog == true));
             // Keeps only the tiles whose Group equals ButtonGroupName, so ButtonGroupName must be
             // set before this call.
             FilteredButtons = new ObservableCollection<IPButton>(buttons.Where(but => but.Group == ButtonGroupName));
-            FilteredButtons = currentApp.DedupButtons(FilteredButtons, cbo);
+            FilteredButtons = currentApp.DedupButtons(FilteredButtons, catalogButtons);
 
             // Two separate ordered sequences are produced; ItemsSource is what the list displays.
             lstButtons.DataContext = FilteredButtons.OrderBy(i => i.ButtonOrder);

@@ -15,11 +15,11 @@ namespace InsertPlusNS.UserControls
         {
             currentApp = System.Windows.Application.Current as WpfApplication1.App; 
             UserActivator u = new UserActivator();
-            u.OnTilesRefresh += A_OnTilesRefresh;
+            u.OnTilesRefresh += u_OnTilesRefresh;
             Content = u;
         }
 
-        private void A_OnTilesRefresh()
+        private void u_OnTilesRefresh()
         {
             // Throws if nothing has subscribed, since the event is invoked without a null check.
             OnTilesRefresh();
