@@ -23,7 +23,7 @@ namespace WpfApplication1
 
         private App currentApp;
 
-        private ObservableCollection<InsertPlusNS.Models.IPButton> butfilt;
+        private ObservableCollection<InsertPlusNS.Models.IPButton> filteredButtons;
         // Kept open for the life of the process, so the name stays held while this instance runs.
         private static System.Threading.Mutex mutex = new System.Threading.Mutex(false, "SingleInstance - QuickTic");
         public Rect windowBounds;
@@ -54,7 +54,7 @@ namespace WpfApplication1
             Topmost = true;
 
             BindButtons();
-            butfilt = new ObservableCollection<IPButton>();
+            filteredButtons = new ObservableCollection<IPButton>();
 
 
             // Previews the default tile at startup. FirstOrDefault allows the case where no tile
@@ -86,19 +86,19 @@ namespace WpfApplication1
             stkButtonGroups.Children.Clear();
             // One ButtonCollection per distinct Group, added in reverse Group order. Each receives
             // the whole list and keeps only its own group's tiles.
-            foreach (var li in buttons.GroupBy(test => test.Group)
-                .Select(grp => grp.First()).OrderBy(tf => tf.Group).Reverse().ToList())
+            foreach (var li in buttons.GroupBy(but => but.Group)
+                .Select(grp => grp.First()).OrderBy(but => but.Group).Reverse().ToList())
             {
-                var IPB_ButtonCollection = new InsertPlusNS.UserControls.ButtonCollection();
-                IPB_ButtonCollection.ThisButtonGroup = li.Group;
+                var buttonCollection = new InsertPlusNS.UserControls.ButtonCollection();
+                buttonCollection.ThisButtonGroup = li.Group;
 
-                IPB_ButtonCollection.OnButtonHover += ucDefaultButtons_OnButtonHover;
-                IPB_ButtonCollection.OnSettingsClick += ucDefaultButtons_OnSettingsClick;
-                IPB_ButtonCollection.OnButtonClick += ucDefaultButtons_OnButtonClick;
-                IPB_ButtonCollection.ButtonGroupName = string.Format("{0} Tiles", li.Group);
-                IPB_ButtonCollection.LoadButtons(buttons);
+                buttonCollection.OnButtonHover += ucDefaultButtons_OnButtonHover;
+                buttonCollection.OnSettingsClick += ucDefaultButtons_OnSettingsClick;
+                buttonCollection.OnButtonClick += ucDefaultButtons_OnButtonClick;
+                buttonCollection.ButtonGroupName = string.Format("{0} Tiles", li.Group);
+                buttonCollection.LoadButtons(buttons);
 
-                stkButtonGroups.Children.Add(IPB_ButtonCollection);
+                stkButtonGroups.Children.Add(buttonCollection);
             }
         }
 
@@ -194,13 +194,13 @@ namespace WpfApplication1
 
 
             // An "@" filter result counts only while the text still starts with "@".
-            if (butfilt.Count == 1 && txtInput.Text.StartsWith("@"))
+            if (filteredButtons.Count == 1 && txtInput.Text.StartsWith("@"))
             {
                 // For "@wiki cats", spaceIndex is 5 and the term becomes "cats". For "@wiki" with
                 // no space the term is empty.
                 var spaceIndex = txtInput.Text.IndexOf(" ");
                 var splitInput = spaceIndex >= 0 ? txtInput.Text.Substring(spaceIndex).Trim() : string.Empty;
-                OpenBrowser(splitInput, butfilt[0]);
+                OpenBrowser(splitInput, filteredButtons[0]);
             }
             else
             {
@@ -352,7 +352,7 @@ namespace WpfApplication1
         {
             lstButtonsEdit.ItemsSource = buttons.OrderBy(i => i.ButtonOrder);
 
-            wid.Header = string.Format("{0} Tiles", grp);
+            ButtonListFlyout.Header = string.Format("{0} Tiles", grp);
             ToggleButtonListFlyout();
         }
 
@@ -393,11 +393,11 @@ namespace WpfApplication1
         {
 
 
-            var desktopWorkingArea = Window.GetWindow(this);
+            var window = Window.GetWindow(this);
 
             // The toast area is the window's bounds narrowed by 400, which matches the width of
             // the right flyouts.
-            windowBounds = new Rect(desktopWorkingArea.Left, desktopWorkingArea.Top, desktopWorkingArea.Width - 400, desktopWorkingArea.Height);
+            windowBounds = new Rect(window.Left, window.Top, window.Width - 400, window.Height);
 
             // Not awaited, so focus is set before the license check finishes.
             CheckLicense();
@@ -497,12 +497,12 @@ namespace WpfApplication1
                 // Every "@" is removed and the rest is lowercased, so "@Wi" matches any tile whose
                 // Text contains "wi". A lone "@" gives an empty filter and matches all tiles.
                 var filter = txtInput.Text.Replace("@", "").ToLowerInvariant();
-                butfilt = new ObservableCollection<IPButton>(
+                filteredButtons = new ObservableCollection<IPButton>(
                     currentApp.Buttons
                     .Where(m => m.Text.ToLowerInvariant().IndexOf(filter) >= 0));
-                // Only the groups that have a match are rebuilt. butfilt is replaced rather than
-                // cleared, so a later BindButtons() restores the full list.
-                BindButtons(butfilt);
+                // Only the groups that have a match are rebuilt. filteredButtons is replaced rather
+                // than cleared, so a later BindButtons() restores the full list.
+                BindButtons(filteredButtons);
             }
 
         }

@@ -14,9 +14,9 @@ namespace InsertPlusNS.Helpers.Extensions
         {
             // GroupBy keeps first-seen order, so the OrderBy is what fixes the final order.
             List<string> grps = buttons
-                          .GroupBy(test => test.Group)
+                          .GroupBy(but => but.Group)
                           .Select(grp => grp.First())
-                          .OrderBy(tf => tf.Group)
+                          .OrderBy(but => but.Group)
                           .ToList()
                           .Select(x => x.Group)
                           .ToList();
