@@ -29,7 +29,7 @@ namespace InsertPlusNS.UserControls
             InitializeComponent();
             // The icon list binds to this control while the other fields bind to the tile set by
             // SetTile.
-            cmdTileIcon.DataContext = this;
+            cboTileIcon.DataContext = this;
             TileIcons = currentApp.TileIconStrings;
         }
 
@@ -50,7 +50,7 @@ namespace InsertPlusNS.UserControls
             but.DefaultButton = def;
             // An all-zero Id marks a tile not yet saved, so it gets a fresh Id and is added;
             // otherwise the edited instance is already in the list and only a save is needed.
-            if (but.Id == new Guid("00000000-0000-0000-0000-000000000000"))
+            if (but.Id == Guid.Empty)
             {
                 but.Id = Guid.NewGuid();
                 currentApp.SaveButtons(but);
