@@ -66,8 +66,7 @@ namespace WpfApplication1
             using (ResXResourceSet resx = new ResXResourceSet(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "InsertPlusResources.resx")))
             {
                 // The second argument makes the key lookup case-insensitive.
-                Icon icon = (System.Drawing.Icon)resx.GetObject("favicon",true);
-                this.notify.Icon = icon;
+                this.notify.Icon = (Icon)resx.GetObject("favicon",true);
                 this.notify.Text = "TilesApp";
                 this.notify.Visible = true;
                 

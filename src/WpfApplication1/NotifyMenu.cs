@@ -13,12 +13,12 @@ namespace WpfApplication1
                 MenuItems =
                    {
                        {0,new MenuItem("About TilesApp", aboutInsertPlus)},
-                       {0,new MenuItem("Shutdown TilesApp", closeInsertPLus)}
+                       {0,new MenuItem("Shutdown TilesApp", closeInsertPlus)}
                    }
             };
         }
 
-        private static void closeInsertPLus(object sender, System.EventArgs e)
+        private static void closeInsertPlus(object sender, System.EventArgs e)
         {
             System.Windows.Application.Current.Shutdown();
         }
